@@ -1,0 +1,418 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.IO;
+using System.Reflection;
+using Microsoft.Win32;
+
+namespace Treiberaktualisierung
+{
+    public partial class frmAktual : Form
+    {
+        public frmAktual()
+        {
+            InitializeComponent();
+
+            ActType = ETC_Command.nothing;
+            ReadRegistry();
+
+            sWorkPath = System.IO.Path.GetDirectoryName
+                (System.Reflection.Assembly.GetExecutingAssembly().Location);
+            sWorkPath = sWorkPath + "" + "\\";
+
+            ActType = frmAktual.ETC_Command.CardReader;
+            sSettingsFile = @"C:\GARTENIA\Daten\Settings\Card-Reader.xml";
+
+            string sTxt1 = this.Text ;
+            string sTxt2 = "";
+            switch ((byte)ActType)
+            {
+                case 0:
+                    {
+                        sTxt2 = sTxt1;
+                        break;
+                    }
+
+                case 1:
+                    {
+                        sTxt2 = sTxt1 + " GARTENIA-CardReader";
+                        break;
+                    }
+
+               
+                case 3:
+                    {
+                        sTxt2 = sTxt1 + " GARTENIA-TachoScan";
+                        break;
+                    }
+
+                case 4:
+                    {
+                        sTxt2 = sTxt1 + " GARTENIA-LicenceMonitor";
+                        break;
+                    }
+
+               
+                case 6:
+                    {
+                        sTxt2 = sTxt1 + " GARTENIA-KeyDownload";
+                        break;
+                    }
+
+                default:
+                    {
+                        sTxt2 = sTxt1;
+                        break;
+                    }
+            }
+            this.Text = sTxt2;
+        }
+
+        ~frmAktual()
+        {
+
+        }
+
+        private void ButExit_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        public enum ETC_Command: byte
+        {
+            nothing = 0,
+            CardReader = 1,
+            TachoCard = 2,
+            TachoScan = 3,
+            LicenceMonitor = 4,
+            LicenceInfo = 5,
+            KeyDownload = 6
+        }
+
+        private ETC_Command ActType;
+
+        private string sCardReader = "";
+        private string sTachoCard = "";
+        private string sCardreaderTool = "";
+        private string sTachoScan = "";
+        private string sLicenceMonitor = "";
+        private string sLicenceInfo = "";
+        private string sCollectionFile = "";
+        private string sModuleDefFile = "";
+        private string sKeyDownload = "";
+        private string sWorkPath = "";
+        private string sSettingsFile = "";
+
+        int ReadRegistry()
+        {
+            int iRetWert = 0;
+            string sRetVal = "";
+            string sKey1 = "";
+            string sKey2 = "";
+            string sValueName = "";
+            string sDefault = "";
+
+            //Treiber
+            sKey1 = "HKEY_LOCAL_MACHINE\\SOFTWARE\\GARTENIA\\GARTENIA-CardReader";
+            sKey2 = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Wow6432Node\\GARTENIA\\GARTENIA-CardReader";
+            sValueName = "ExeName";
+            sDefault = @"C:\Program Files (x86)\DAKO\GARTENIA-CardReader\GARTENIA-CardReader.exe";
+            try
+            {
+                sRetVal = (string)Microsoft.Win32.Registry.GetValue(sKey1, sValueName , sDefault);
+                if (sRetVal == null)
+                {
+                    sRetVal = (string)Microsoft.Win32.Registry.GetValue(sKey2, sValueName, sDefault);
+                }
+                if (sRetVal == null)
+                {
+                    sCardReader = sDefault;
+                }
+                else
+                {
+                    sCardReader = sRetVal;
+                }
+            }
+            catch (Exception exp)
+            {
+                sRetVal = exp.Message;
+                sCardReader = sDefault;
+            }
+
+            sKey1 = "HKEY_LOCAL_MACHINE\\SOFTWARE\\GARTENIA\\GARTENIA-TachoCard2";
+            sKey2 = "HKEY_LOCAL_MACHINE\\SOFTWARE\\Wow6432Node\\GARTENIA\\GARTENIA-TachoCard2";
+            sValueName = "ExeName";
+            sDefault = @"C:\Program Files (x86)\DAKO\GARTENIA-TachoCard2\GARTENIA-TachoCard.exe";
+            try
+            {
+                sRetVal = (string)Microsoft.Win32.Registry.GetValue(sKey1, sValueName, sDefault);
+                if (sRetVal == null)
+                {
+                    sRetVal = (string)Microsoft.Win32.Registry.GetValue(sKey2, sValueName, sDefault);
+                }
+                if (sRetVal == null)
+                {
+                    sTachoCard = sDefault;
+                }
+                else
+                {
+                    sTachoCard = sRetVal;
+                }
+            }
+            catch (Exception exp)
+            {
+                sRetVal = exp.Message;
+                sTachoCard = sDefault;
+            }
+
+            sCardreaderTool = System.IO.Path.GetDirectoryName(sCardReader)  + "\\"  + "CardReaderTool.exe";
+
+            
+            iRetWert = 1;
+            return iRetWert;
+        }
+
+        private void ButGo_Click(object sender, EventArgs e)
+        {
+            string sQuelle1 = "";
+            string sQuelle2 = "";
+            string sQuelle3 = "";
+            string sQuelle4 = "";
+            string sZiel1 = "";
+            string sZiel2 = "";
+            string sZiel3 = "";
+            string sZiel4 = "";
+
+
+            switch ((byte)ActType)
+            {
+                case 1:
+                    {
+                        sQuelle1 = sCardReader;
+                        sQuelle2 = sTachoCard;
+                        sQuelle3 = sCardreaderTool;
+                        break;
+                    }
+                case 3:
+                    {
+                        sQuelle1 = sTachoScan;
+                        break;
+                    }
+
+                case 4:
+                    {
+                        sQuelle1 = sLicenceMonitor;
+                        sQuelle2 = sLicenceInfo;
+                        sQuelle3 = sCollectionFile;
+                        sQuelle4 = sModuleDefFile;
+                        break;
+                    }
+
+                case 6:
+                    {
+                        sQuelle1 = sKeyDownload;
+                        break;
+                    }
+
+                case 0:
+                    {
+                        break;
+                    }
+            }
+
+            if (sQuelle1.Length > 0)
+            {
+                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle1);
+                sZiel1 = sWorkPath + SNameOhnePfad;
+            }
+            if (sQuelle2.Length > 0)
+            {
+                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle2);
+                sZiel2 = sWorkPath + SNameOhnePfad;
+            }
+            if (sQuelle3.Length > 0)
+            {
+                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle3);
+                sZiel3 = sWorkPath + SNameOhnePfad;
+            }
+            if (sQuelle4.Length > 0)
+            {
+                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle4);
+                sZiel4 = sWorkPath + SNameOhnePfad;
+            }
+
+            if (sZiel1.Length > 0)
+            {
+                if (System.IO.File.Exists(sZiel1))
+                {
+                    MyFileCopy(sZiel1, sQuelle1, 0);
+                }
+            }
+            if (sZiel2.Length > 0)
+            {
+                if (System.IO.File.Exists(sZiel2))
+                {
+                    MyFileCopy(sZiel2, sQuelle2, 0);
+                }
+            }
+            if (sZiel3.Length > 0)
+            {
+                if (System.IO.File.Exists(sZiel3))
+                {
+                    MyFileCopy(sZiel3, sQuelle3, 0);
+                }
+            }
+
+            if (sZiel4.Length > 0)
+            {
+                if (System.IO.File.Exists(sZiel4))
+                {
+                    MyFileCopy(sZiel4, sQuelle4, 0);
+                }
+            }
+
+            if (ActType == ETC_Command.CardReader)
+            {
+                if (!System.IO.File.Exists(sSettingsFile))
+                {
+                    MakeCradReaderSettings();
+                }
+            }
+
+            MessageBox.Show("Treiberaktualisierung erfolgreich ausgeführt.", "Treiberaktualisierung", MessageBoxButtons.OK, MessageBoxIcon.Information);
+
+            ButExit_Click(sender, new EventArgs());
+        }
+
+        
+
+       int MyFileCopy(string sQuelle , string sZiel , int iDel)
+        {
+            int iRetWert = 0;
+            string sFehler = "";
+
+            if (sQuelle.Length > 0 && sZiel.Length > 0)
+            {
+                if (System.IO.File.Exists(sQuelle))
+                {
+                    string sBakName;
+                    if ((sZiel.IndexOf("CardReaderTool") > 0))
+                    {
+                        if (System.IO.File.Exists(sZiel))
+                        {
+                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + @"\B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
+                            if (System.IO.File.Exists(sZiel))
+                            {
+                                System.IO.File.Move(sZiel, sBakName);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        if (System.IO.File.Exists(sZiel))
+                        {
+                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + @"\B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
+                            if (System.IO.File.Exists(sZiel))
+                            {
+                                System.IO.File.Move(sZiel, sBakName);
+                            }
+                        }
+                        else
+                        {
+                            return iRetWert;
+                        }
+                    }
+
+                    try
+                    {
+                        System.IO.File.Copy(sQuelle, sZiel, true);
+                        if (iDel == 1)
+                        {
+                            //falls Quelle und Ziel existieren
+                            if (System.IO.File.Exists(sQuelle) && System.IO.File.Exists(sZiel))
+                            {
+                                System.IO.File.Delete(sQuelle);
+                            }
+                         }
+                    }
+                    catch (Exception excp)
+                    {
+                        sFehler = excp.Message;
+                    }
+
+                }
+            }
+
+            if (sFehler.Length > 0)
+            {
+
+                sFehler = "";
+            }
+
+            return iRetWert;
+        }
+
+        int MakeCradReaderSettings()
+        {
+            int iRetWert = 0;
+
+            System.Text.StringBuilder strManDatXML;
+            strManDatXML = new System.Text.StringBuilder();
+
+            //1. Header erzeugen
+            //=========================
+            strManDatXML.Append("<?xml version='1.0' encoding='utf-8'?>");
+            strManDatXML.Append("\r\n");
+            strManDatXML.Append("<CardReaderDN Status='New' generated='" + System.DateTime.Now.ToString("dd.MM.yyyy") + "'>");
+            strManDatXML.Append("\r\n");
+            strManDatXML.Append("    <Version Ab='3.0.1.2'>Angewand ab Version 3.0.1.2 </Version>");
+            strManDatXML.Append("\r\n");
+            strManDatXML.Append("    <CardFile Type='1'> 0=DLC-File ohne Auswahlmoeglichkeit 1= DLC-File 2=DDD-File 3=DLC+DDD-File </CardFile>");
+            strManDatXML.Append("\r\n");
+            strManDatXML.Append("    <CardType Type='3'> 1 = 1.Generation 2 = 1.Generation 3 = 1+2.Generation </CardType>");
+            strManDatXML.Append("\r\n");
+            strManDatXML.Append("</CardReaderDN>");
+            
+
+            
+            //Verzeichnis anlegen
+            //===========================
+            if (!System.IO.Directory.Exists(@"C:\GARTENIA"))
+            {
+                System.IO.Directory.CreateDirectory(@"C:\GARTENIA");
+            }
+            if (!System.IO.Directory.Exists(@"C:\GARTENIA\Daten"))
+            {
+                System.IO.Directory.CreateDirectory(@"C:\GARTENIA\Daten");
+            }
+            if (!System.IO.Directory.Exists(@"C:\GARTENIA\Daten\Settings"))
+            {
+                System.IO.Directory.CreateDirectory(@"C:\GARTENIA\Daten\Settings");
+            }
+
+            //loeschen falls schon vorhanden
+            //==========================
+            if (System.IO.File.Exists(sSettingsFile))
+            {
+                System.IO.File.Delete(sSettingsFile);
+            }
+            //und schreiben
+            //=============
+            System.IO.File.WriteAllText(sSettingsFile, strManDatXML.ToString());
+            
+
+            return iRetWert;
+        }
+
+        private void pictureBox1_Click(object sender, EventArgs e)
+        {
+
+        }
+
+       
+        
+        }
+
+    }
