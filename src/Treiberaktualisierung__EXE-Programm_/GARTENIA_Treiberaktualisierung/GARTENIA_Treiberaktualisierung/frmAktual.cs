@@ -20,7 +20,7 @@ namespace Treiberaktualisierung
 
             sWorkPath = System.IO.Path.GetDirectoryName
                 (System.Reflection.Assembly.GetExecutingAssembly().Location);
-            sWorkPath = sWorkPath + "" + "\\";
+            sWorkPath = sWorkPath + "" + System.IO.Path.DirectorySeparatorChar;
 
             ActType = frmAktual.ETC_Command.CardReader;
             sSettingsFile = @"C:\GARTENIA\Daten\Settings\Card-Reader.xml";
@@ -167,7 +167,7 @@ namespace Treiberaktualisierung
                 sTachoCard = sDefault;
             }
 
-            sCardreaderTool = System.IO.Path.GetDirectoryName(sCardReader)  + "\\"  + "CardReaderTool.exe";
+            sCardreaderTool = System.IO.Path.GetDirectoryName(sCardReader)  + System.IO.Path.DirectorySeparatorChar  + "CardReaderTool.exe";
 
             
             iRetWert = 1;
@@ -302,7 +302,7 @@ namespace Treiberaktualisierung
                     {
                         if (System.IO.File.Exists(sZiel))
                         {
-                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + @"\B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
+                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + System.IO.Path.DirectorySeparatorChar + "B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
                             if (System.IO.File.Exists(sZiel))
                             {
                                 System.IO.File.Move(sZiel, sBakName);
@@ -313,7 +313,7 @@ namespace Treiberaktualisierung
                     {
                         if (System.IO.File.Exists(sZiel))
                         {
-                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + @"\B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
+                            sBakName = System.IO.Path.GetDirectoryName(sZiel) + System.IO.Path.DirectorySeparatorChar + "B" + System.DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + System.IO.Path.GetFileName(sZiel);
                             if (System.IO.File.Exists(sZiel))
                             {
                                 System.IO.File.Move(sZiel, sBakName);
