@@ -130,6 +130,13 @@ namespace Treiberaktualisierung
             Assert.Equal(new[] { sTachoCard }, System.IO.Directory.GetFiles(System.IO.Path.GetDirectoryName(sTachoCard)));
             Assert.Equal("alt TachoCard", System.IO.File.ReadAllText(sTachoCard));
             Assert.Equal("eigene Einstellungen", System.IO.File.ReadAllText(sEinstellungen));
+
+            // Fehlt der CardReader-Ordner, scheitert das Kopieren von CardReaderTool.exe: keine Erfolgsmeldung, das Fenster bleibt.
+            Registrieren(System.IO.Path.Combine(sCardReaderOrdner, "fehlt", "GARTENIA-CardReader.exe"), sTachoCard);
+            Form oForm = Formular();
+            Assert.True(TreiberaktualisierungKlicken(oForm));
+            Assert.False(oForm.IsDisposed);
+            oForm.Close();
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace Treiberaktualisierung
             string sZiel2 = "";
             string sZiel3 = "";
             string sZiel4 = "";
-
+            int iFehler = 0;
 
             switch ((byte)ActType)
             {
@@ -247,21 +247,21 @@ namespace Treiberaktualisierung
             {
                 if (System.IO.File.Exists(sZiel1))
                 {
-                    MyFileCopy(sZiel1, sQuelle1, 0);
+                    iFehler += MyFileCopy(sZiel1, sQuelle1, 0);
                 }
             }
             if (sZiel2.Length > 0)
             {
                 if (System.IO.File.Exists(sZiel2))
                 {
-                    MyFileCopy(sZiel2, sQuelle2, 0);
+                    iFehler += MyFileCopy(sZiel2, sQuelle2, 0);
                 }
             }
             if (sZiel3.Length > 0)
             {
                 if (System.IO.File.Exists(sZiel3))
                 {
-                    MyFileCopy(sZiel3, sQuelle3, 0);
+                    iFehler += MyFileCopy(sZiel3, sQuelle3, 0);
                 }
             }
 
@@ -269,7 +269,7 @@ namespace Treiberaktualisierung
             {
                 if (System.IO.File.Exists(sZiel4))
                 {
-                    MyFileCopy(sZiel4, sQuelle4, 0);
+                    iFehler += MyFileCopy(sZiel4, sQuelle4, 0);
                 }
             }
 
@@ -279,6 +279,12 @@ namespace Treiberaktualisierung
                 {
                     MakeCradReaderSettings();
                 }
+            }
+
+            //kein Erfolg, wenn ein Kopieren fehlgeschlagen ist
+            if (iFehler < 0)
+            {
+                return;
             }
 
             MessageBox.Show("Treiberaktualisierung erfolgreich ausgeführt.", "Treiberaktualisierung", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -347,7 +353,8 @@ namespace Treiberaktualisierung
 
             if (sFehler.Length > 0)
             {
-
+                MessageBox.Show("Treiberaktualisierung fehlgeschlagen:\r\n" + sFehler, "Treiberaktualisierung", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                iRetWert = -1;
                 sFehler = "";
             }
 
