@@ -27,35 +27,35 @@ namespace Treiberaktualisierung
 
             string sTxt1 = this.Text ;
             string sTxt2 = "";
-            switch ((byte)ActType)
+            switch (ActType)
             {
-                case 0:
+                case ETC_Command.nothing:
                     {
                         sTxt2 = sTxt1;
                         break;
                     }
 
-                case 1:
+                case ETC_Command.CardReader:
                     {
                         sTxt2 = sTxt1 + " GARTENIA-CardReader";
                         break;
                     }
 
                
-                case 3:
+                case ETC_Command.TachoScan:
                     {
                         sTxt2 = sTxt1 + " GARTENIA-TachoScan";
                         break;
                     }
 
-                case 4:
+                case ETC_Command.LicenceMonitor:
                     {
                         sTxt2 = sTxt1 + " GARTENIA-LicenceMonitor";
                         break;
                     }
 
                
-                case 6:
+                case ETC_Command.KeyDownload:
                     {
                         sTxt2 = sTxt1 + " GARTENIA-KeyDownload";
                         break;
@@ -186,22 +186,22 @@ namespace Treiberaktualisierung
             string sZiel4 = "";
             int iFehler = 0;
 
-            switch ((byte)ActType)
+            switch (ActType)
             {
-                case 1:
+                case ETC_Command.CardReader:
                     {
                         sQuelle1 = sCardReader;
                         sQuelle2 = sTachoCard;
                         sQuelle3 = sCardreaderTool;
                         break;
                     }
-                case 3:
+                case ETC_Command.TachoScan:
                     {
                         sQuelle1 = sTachoScan;
                         break;
                     }
 
-                case 4:
+                case ETC_Command.LicenceMonitor:
                     {
                         sQuelle1 = sLicenceMonitor;
                         sQuelle2 = sLicenceInfo;
@@ -210,13 +210,13 @@ namespace Treiberaktualisierung
                         break;
                     }
 
-                case 6:
+                case ETC_Command.KeyDownload:
                     {
                         sQuelle1 = sKeyDownload;
                         break;
                     }
 
-                case 0:
+                case ETC_Command.nothing:
                     {
                         break;
                     }
