@@ -190,29 +190,29 @@ namespace Treiberaktualisierung
             {
                 case ETC_Command.CardReader:
                     {
-                        sQuelle1 = sCardReader;
-                        sQuelle2 = sTachoCard;
-                        sQuelle3 = sCardreaderTool;
+                        sZiel1 = sCardReader;
+                        sZiel2 = sTachoCard;
+                        sZiel3 = sCardreaderTool;
                         break;
                     }
                 case ETC_Command.TachoScan:
                     {
-                        sQuelle1 = sTachoScan;
+                        sZiel1 = sTachoScan;
                         break;
                     }
 
                 case ETC_Command.LicenceMonitor:
                     {
-                        sQuelle1 = sLicenceMonitor;
-                        sQuelle2 = sLicenceInfo;
-                        sQuelle3 = sCollectionFile;
-                        sQuelle4 = sModuleDefFile;
+                        sZiel1 = sLicenceMonitor;
+                        sZiel2 = sLicenceInfo;
+                        sZiel3 = sCollectionFile;
+                        sZiel4 = sModuleDefFile;
                         break;
                     }
 
                 case ETC_Command.KeyDownload:
                     {
-                        sQuelle1 = sKeyDownload;
+                        sZiel1 = sKeyDownload;
                         break;
                     }
 
@@ -222,54 +222,54 @@ namespace Treiberaktualisierung
                     }
             }
 
-            if (sQuelle1.Length > 0)
-            {
-                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle1);
-                sZiel1 = sWorkPath + SNameOhnePfad;
-            }
-            if (sQuelle2.Length > 0)
-            {
-                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle2);
-                sZiel2 = sWorkPath + SNameOhnePfad;
-            }
-            if (sQuelle3.Length > 0)
-            {
-                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle3);
-                sZiel3 = sWorkPath + SNameOhnePfad;
-            }
-            if (sQuelle4.Length > 0)
-            {
-                string SNameOhnePfad = System.IO.Path.GetFileName(sQuelle4);
-                sZiel4 = sWorkPath + SNameOhnePfad;
-            }
-
             if (sZiel1.Length > 0)
             {
-                if (System.IO.File.Exists(sZiel1))
-                {
-                    iFehler += MyFileCopy(sZiel1, sQuelle1, 0);
-                }
+                string SNameOhnePfad = System.IO.Path.GetFileName(sZiel1);
+                sQuelle1 = sWorkPath + SNameOhnePfad;
             }
             if (sZiel2.Length > 0)
             {
-                if (System.IO.File.Exists(sZiel2))
-                {
-                    iFehler += MyFileCopy(sZiel2, sQuelle2, 0);
-                }
+                string SNameOhnePfad = System.IO.Path.GetFileName(sZiel2);
+                sQuelle2 = sWorkPath + SNameOhnePfad;
             }
             if (sZiel3.Length > 0)
             {
-                if (System.IO.File.Exists(sZiel3))
+                string SNameOhnePfad = System.IO.Path.GetFileName(sZiel3);
+                sQuelle3 = sWorkPath + SNameOhnePfad;
+            }
+            if (sZiel4.Length > 0)
+            {
+                string SNameOhnePfad = System.IO.Path.GetFileName(sZiel4);
+                sQuelle4 = sWorkPath + SNameOhnePfad;
+            }
+
+            if (sQuelle1.Length > 0)
+            {
+                if (System.IO.File.Exists(sQuelle1))
                 {
-                    iFehler += MyFileCopy(sZiel3, sQuelle3, 0);
+                    iFehler += MyFileCopy(sQuelle1, sZiel1, 0);
+                }
+            }
+            if (sQuelle2.Length > 0)
+            {
+                if (System.IO.File.Exists(sQuelle2))
+                {
+                    iFehler += MyFileCopy(sQuelle2, sZiel2, 0);
+                }
+            }
+            if (sQuelle3.Length > 0)
+            {
+                if (System.IO.File.Exists(sQuelle3))
+                {
+                    iFehler += MyFileCopy(sQuelle3, sZiel3, 0);
                 }
             }
 
-            if (sZiel4.Length > 0)
+            if (sQuelle4.Length > 0)
             {
-                if (System.IO.File.Exists(sZiel4))
+                if (System.IO.File.Exists(sQuelle4))
                 {
-                    iFehler += MyFileCopy(sZiel4, sQuelle4, 0);
+                    iFehler += MyFileCopy(sQuelle4, sZiel4, 0);
                 }
             }
 
