@@ -277,7 +277,7 @@ namespace Treiberaktualisierung
             {
                 if (!System.IO.File.Exists(sSettingsFile))
                 {
-                    MakeCradReaderSettings();
+                    MakeCardReaderSettings();
                 }
             }
 
@@ -361,7 +361,7 @@ namespace Treiberaktualisierung
             return iRetWert;
         }
 
-        int MakeCradReaderSettings()
+        int MakeCardReaderSettings()
         {
             int iRetWert = 0;
 
