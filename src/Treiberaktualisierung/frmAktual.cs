@@ -20,7 +20,7 @@ namespace Treiberaktualisierung
 
             sWorkPath = System.IO.Path.GetDirectoryName
                 (System.Reflection.Assembly.GetExecutingAssembly().Location);
-            sWorkPath = sWorkPath + "" + System.IO.Path.DirectorySeparatorChar;
+            sWorkPath = sWorkPath + System.IO.Path.DirectorySeparatorChar;
 
             ActType = frmAktual.ETC_Command.CardReader;
             sSettingsFile = @"C:\GARTENIA\Daten\Settings\Card-Reader.xml";
